@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+class FileHandler
+{
+
+    List<string> FileList;
+    System.Collections.Generic.Stack<string> Directory;
+
+    string In;
+    string Out;
+    public FileHandler(string InPutDir, string OutputDir)
+    {
+        
+        FileList = new List<string>();
+        Directory = new Stack<string>();
+        In = InPutDir;
+        Directory.Push(In);
+        Out = OutputDir;
+      
+    }
+
+    /// <summary>
+    /// Walks the tree depth-first until the stack is empty, then pushes the root back so another
+    /// walk can start.
+    /// </summary>
+    public void StartExplore()
+    {
+        /* Explores the Current directory and its sub */
+
+        while (Directory.Count > 0)
+        {
+            Explore();
+        }
+        Directory.Push(In);
+    }
+    private void Explore()
+    {
+        /* Explores the Current directory on top of the directory stack */
+
+
+        string files = null;
+
+        System.Collections.Generic.IEnumerable<string> tempIEnu = System.IO.Directory.EnumerateFiles(Directory.Peek());
+        string file = null;
+        using (System.Collections.Generic.IEnumerator<string> tempIEnurator = tempIEnu.GetEnumerator())
+        {
+            while (tempIEnurator.MoveNext())
+            {
+                file = tempIEnurator.Current;
+                // Extension is the text after the last dot, matched case-sensitively, so "JPG" or
+                // "Mp4" files are not collected.
+                string[] fileExtension = file.Split(new char[] { '.' });
+                files = fileExtension[fileExtension.Length - 1];
+                if (files.Equals("jpg") || files.Equals("png") || files.Equals("mp4") || files.Equals("mov") || files.Equals("avi") || files.Equals("wmv"))
+                {
+                    FileList.Add(file);
+                }
+            }
+        }
+
+        // Pop happens after files are listed; subdirectories pushed next are explored before older
+        // siblings.
+        string dr = Directory.Pop();
+        System.Collections.Generic.IEnumerable<string> Dirs = System.IO.Directory.EnumerateDirectories(dr);
+
+        string Dir;
+        using (System.Collections.Generic.IEnumerator<string> IEnu = Dirs.GetEnumerator())
+        {
+            while (IEnu.MoveNext())
+            {
+                Dir = IEnu.Current;
+                Directory.Push(Dir);
+            }
+        }
+    }
+    /// <summary>
+    /// Writes each collected path to the console, in discovery order.
+    /// </summary>
+    public void CrateTxt()
+    {
+        string aux = null;
+        System.Collections.Generic.List<string>.Enumerator tempE = FileList.GetEnumerator();
+        while (tempE.MoveNext())
+        {
+            aux = tempE.Current;
+            Console.WriteLine(aux);
+        }
+
+    }
+    public void CopyFiles(bool Erase, BackgroundWorker bw)
+    {
+        DateTime dt = DateTime.Now;
+        // All output goes under a folder named for today's date, for example "Out\05-03-2024\".
+        string outpaths = Out + "\\" + dt.ToString("dd-MM-yyyy") + "\\";
+        string outpath = null;
+        string[] frags = null;
+        string aux = null;
+        List<string> called = new List<string>();
+        int number_files = FileList.Count;
+        for (int counter = 0; counter < FileList.Count; ++counter)
+        {
+            frags = FileList[counter].Split('\\');
+            aux = frags[frags.Length - 1];
+            outpath = GetCorrectDir(FileList[counter]);
+            CreateDirectory(outpaths + outpath);
+
+            // A file name already copied from another folder goes under "Copy\" with "Copy" plus
+            // its list index prefixed, so it does not overwrite the first.
+            if (called.IndexOf(aux) == -1)
+            {
+                System.IO.File.Copy(FileList[counter], outpaths + outpath + aux, true);
+            }
+            else
+            {
+                outpath = @"Copy\";
+                outpath += GetCorrectDir(FileList[counter]);
+                CreateDirectory(outpaths + outpath);
+                int i = counter;
+                System.IO.File.Copy(FileList[counter], outpaths + outpath +"Copy"+i.ToString()+ aux, true);
+            }
+
+            // Deletion happens right after the copy succeeds; if Copy throws, this original is
+            // kept.
+            if (Erase)
+            {
+                System.IO.File.Delete(FileList[counter]);
+            }
+
+            called.Add(aux);
+            // Percentage is based on files done so far; with 4 files the reports are 25, 50, 75,
+            // 100.
+            bw.ReportProgress((int)(((((float)counter +1 )/(float)number_files)*100)), "coping '"+ FileList[counter] + "'");
+        }
+    }
+
+    private void CreateDirectory(string dirName)
+    {
+        if (!System.IO.Directory.Exists(dirName))
+        {
+            System.IO.Directory.CreateDirectory(dirName);
+        }
+    }
+
+    private string GetCorrectDir(string filedir)
+    {
+        string[] fraf = null;
+        string temp;
+        string[] temp1 = null;
+        string[] pathnames = null;
+        string temp2 = null;
+        string[] temp3 = null;
+
+        fraf = filedir.Split('\\');
+        temp = fraf[fraf.Length - 1];
+
+        temp1 = temp.Split('.');
+        temp2 = temp1[temp1.Length - 1];
+
+        string outputpat = "";
+        if (temp2.Equals("jpg") || temp2.Equals("png"))
+        {
+            outputpat += "Images\\";
+        }
+        else if (temp2.Equals("mp4") || temp2.Equals("mov") || temp2.Equals("avi") || temp2.Equals("wmv"))
+        {
+            outputpat += "Video\\";
+        }
+        else
+        {
+            outputpat += "others\\";
+        }
+        temp3 = filedir.Split('\\');
+      
+        // Only an exact "WhatsApp" path segment adds the subfolder.
+        if(Array.IndexOf(temp3,"WhatsApp") != -1 )
+        {
+            outputpat += "WhatsApp\\";
+        }
+        pathnames = temp.Split('-');
+        // Expects names like "IMG-20230415-WA0001.jpg": the 8-character middle part gives year
+        // "2023" and month "04"; any other shape goes to "others".
+        if (pathnames.Length == 3 && pathnames[1].Length == 8)
+        {
+
+            outputpat += pathnames[1].Substring(0, 4) + "\\";
+
+            outputpat += pathnames[1].Substring(4, 2) + "\\";
+        }
+        else
+        {
+            outputpat += "others" + "\\";
+        }
+
+        return outputpat;
+    }
+}

@@ -1,0 +1,32 @@
+using MediasExtractor;
+using System;
+using System.Windows.Forms;
+
+/// <summary>
+/// Entry point that runs the main form and always disposes it once the message loop ends or throws.
+/// </summary>
+internal class Module1
+{
+	[STAThread]
+	internal static int main(string[] args)
+	{
+		Application.EnableVisualStyles();
+		Application.SetCompatibleTextRenderingDefault(defaultValue: false);
+		MyForm myForm = new MyForm();
+		bool flag = false;
+		try
+		{
+			Application.Run((Form)myForm);
+			flag = true;
+		}
+		finally
+		{
+			if (!flag)
+			{
+				((IDisposable)myForm).Dispose();
+			}
+		}
+		((IDisposable)myForm).Dispose();
+		return 0;
+	}
+}
