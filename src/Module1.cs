@@ -8,7 +8,7 @@ using System.Windows.Forms;
 internal class Module1
 {
 	[STAThread]
-	internal static int main(string[] args)
+	internal static int Main(string[] args)
 	{
 		Application.EnableVisualStyles();
 		Application.SetCompatibleTextRenderingDefault(defaultValue: false);
