@@ -104,7 +104,7 @@ class FileHandler
         int number_files = FileList.Count;
         for (int counter = 0; counter < FileList.Count; ++counter)
         {
-            frags = FileList[counter].Split('\\');
+            frags = FileList[counter].Split(Path.DirectorySeparatorChar);
             aux = frags[frags.Length - 1];
             outpath = GetCorrectDir(FileList[counter]);
             CreateDirectory(outpaths + outpath);
@@ -155,7 +155,7 @@ class FileHandler
         string temp2 = null;
         string[] temp3 = null;
 
-        fraf = filedir.Split('\\');
+        fraf = filedir.Split(Path.DirectorySeparatorChar);
         temp = fraf[fraf.Length - 1];
 
         temp1 = temp.Split('.');
@@ -174,7 +174,7 @@ class FileHandler
         {
             outputpat += "others\\";
         }
-        temp3 = filedir.Split('\\');
+        temp3 = filedir.Split(Path.DirectorySeparatorChar);
       
         // Only an exact "WhatsApp" path segment adds the subfolder.
         if(Array.IndexOf(temp3,"WhatsApp") != -1 )
