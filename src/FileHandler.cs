@@ -102,7 +102,7 @@ class FileHandler
         string aux = null;
         List<string> called = new List<string>();
         int number_files = FileList.Count;
-        for (int counter = 0; counter < FileList.Count; ++counter)
+        for (int counter = 0; counter < FileList.Count && !bw.CancellationPending; ++counter)
         {
             frags = FileList[counter].Split(Path.DirectorySeparatorChar);
             aux = frags[frags.Length - 1];

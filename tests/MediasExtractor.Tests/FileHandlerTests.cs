@@ -61,4 +61,23 @@ public class FileHandlerTests : TempDirs
 
         Assert.Equal(new[] { root, sub, deeper, "" }, console.ToString().Split('\n').Select(l => l.TrimEnd('\r')));
     }
+
+    [Fact]
+    public void CancelStopsTheCopyBeforeTheNextFile()
+    {
+        string input = NewDir();
+        string output = NewDir();
+        Touch(input, "a.jpg");
+        Touch(input, "sub", "b.jpg");
+        Touch(input, "sub", "deeper", "c.jpg");
+        BackgroundWorker bw = Worker();
+        bw.ProgressChanged += (sender, e) => bw.CancelAsync();
+
+        FileHandler handler = new FileHandler(input, output);
+        handler.StartExplore();
+        handler.CopyFiles(true, bw);
+
+        Assert.Equal(new[] { "a.jpg" }, Directory.GetFiles(output, "*", SearchOption.AllDirectories).Select(Path.GetFileName));
+        Assert.Equal(new[] { "b.jpg", "c.jpg" }, Directory.GetFiles(input, "*", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(n => n));
+    }
 }
