@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
@@ -28,10 +29,9 @@ public class FileHandlerTests : TempDirs
         handler.CopyFiles(false, bw);
 
         // A name split by '-' in three parts whose middle is not 8 characters long goes to others.
-        string others = Path.Combine(output, System.DateTime.Now.ToString("dd-MM-yyyy"), "Video", "others");
-        Assert.Equal(new[] { "b.avi", "c.wmv", "clip-2023-01.mov" },
-            Directory.GetFiles(output, "*", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(n => n));
-        Assert.All(videos, v => Assert.True(File.Exists(Path.Combine(others, Path.GetFileName(v)))));
+        string others = Path.Combine(output, DateTime.Now.ToString("dd-MM-yyyy"), "Video", "others");
+        Assert.Equal(videos.Select(v => Path.Combine(others, Path.GetFileName(v))).OrderBy(p => p),
+            Directory.GetFiles(output, "*", SearchOption.AllDirectories).OrderBy(p => p));
         Assert.Equal(5, Directory.GetFiles(input).Length);
         Assert.Equal(new[] { 33, 66, 100 }, reports.Select(r => r.ProgressPercentage));
         Assert.Equal(videos.OrderBy(v => v).Select(v => "coping '" + v + "'"), reports.Select(r => (string)r.UserState).OrderBy(s => s));
@@ -46,8 +46,8 @@ public class FileHandlerTests : TempDirs
         string sub = Touch(input, "sub", "b.png");
         string deeper = Touch(input, "sub", "deeper", "c.mp4");
         StringWriter console = new StringWriter();
-        TextWriter previous = System.Console.Out;
-        System.Console.SetOut(console);
+        TextWriter previous = Console.Out;
+        Console.SetOut(console);
         try
         {
             FileHandler handler = new FileHandler(input, NewDir());
@@ -56,7 +56,7 @@ public class FileHandlerTests : TempDirs
         }
         finally
         {
-            System.Console.SetOut(previous);
+            Console.SetOut(previous);
         }
 
         Assert.Equal(new[] { root, sub, deeper, "" }, console.ToString().Split('\n').Select(l => l.TrimEnd('\r')));

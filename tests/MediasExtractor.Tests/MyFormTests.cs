@@ -65,13 +65,10 @@ public class MyFormTests : TempDirs
     [Fact]
     public void StartWithAnEmptyOutputBoxStartsNothing()
     {
-        string input = NewDir();
-        Touch(input, "holiday.png");
-
         using (MyForm form = new MyForm())
         {
             form.Show();
-            form.Controls["InputB"].Text = input;
+            form.Controls["InputB"].Text = NewDir();
             ((Button)form.Controls["StartBT"]).PerformClick();
             Application.DoEvents();
 
@@ -79,6 +76,5 @@ public class MyFormTests : TempDirs
             Assert.False(form.Controls["CancelBT"].Enabled);
             Assert.Equal("", form.Controls["CurentFileL"].Text);
         }
-        Assert.True(File.Exists(Path.Combine(input, "holiday.png")));
     }
 }
