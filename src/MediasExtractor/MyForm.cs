@@ -230,17 +230,18 @@ namespace MediasExtractor
             this.SelectOutputBT.Enabled = true;
             this.DeleteFileCB.Enabled = true;
             // This runs when the worker ends, cancelled or not, so it replaces "canceled" with
-            // "finished".
-            this.CurentFileL.Text = "finished";
+            // "finished", or with the error that stopped the worker.
+            this.CurentFileL.Text = e.Error == null ? "finished" : "failed: " + e.Error.Message;
         }
 
         private void CancelBT_Click(object sender, EventArgs e)
         {
             // CancelAsync only sets CancellationPending, so the copy stops only when CopyFiles
-            // checks it. The UI resets at once, before the worker ends.
+            // checks it. The UI resets at once, but Start stays off until BWFinish, as the worker
+            // may still be copying its current file.
             this.backgroundWorker1.CancelAsync();
             this.CancelBT.Enabled = false;
-            this.StartBT.Enabled = true;
+            this.StartBT.Enabled = false;
             this.progressBar1.Visible = false;
             this.SelectInputBT.Enabled = true;
             this.SelectOutputBT.Enabled = true;

@@ -42,14 +42,8 @@ public class MyFormTests : TempDirs
             form.Controls["InputB"].Text = input;
             form.Controls["outputB"].Text = output;
             ((Button)form.Controls["StartBT"]).PerformClick();
-            DateTime deadline = DateTime.Now.AddSeconds(30);
-            while (form.Controls["CurentFileL"].Text != "finished" && DateTime.Now < deadline)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            WaitForStart(form);
             Assert.Equal("finished", form.Controls["CurentFileL"].Text);
-            Assert.True(form.Controls["StartBT"].Enabled);
         }
 
         string day = Path.Combine(output, DateTime.Now.ToString("dd-MM-yyyy"));
@@ -60,6 +54,33 @@ public class MyFormTests : TempDirs
         Assert.Equal(repeated, File.ReadAllText(Path.Combine(day, "Copy", "Images", "WhatsApp", "2023", "04", "Copy3IMG-20230415-WA0001.jpg")));
         Assert.Equal(4, Directory.GetFiles(day, "*", SearchOption.AllDirectories).Length);
         Assert.Equal(new[] { notes }, Directory.GetFiles(input, "*", SearchOption.AllDirectories));
+    }
+
+    [Fact]
+    public void StartAfterCancelWaitsForTheWorkerAndAFailedScanIsNotShownAsFinished()
+    {
+        string input = NewDir();
+        Touch(input, "a.jpg");
+        using (MyForm form = new MyForm())
+        {
+            form.Show();
+            form.Controls["InputB"].Text = input;
+            form.Controls["outputB"].Text = NewDir();
+            Button start = (Button)form.Controls["StartBT"];
+            start.PerformClick();
+            ((Button)form.Controls["CancelBT"]).PerformClick();
+            // The worker is still busy until its completion is handled, so Start must be off.
+            Assert.False(start.Enabled);
+            start.PerformClick();
+            WaitForStart(form);
+            Assert.Equal("finished", form.Controls["CurentFileL"].Text);
+
+            // The folder is gone by the time Start is pressed, as when a phone is unplugged.
+            form.Controls["InputB"].Text = Path.Combine(input, "gone");
+            start.PerformClick();
+            WaitForStart(form);
+            Assert.StartsWith("failed: ", form.Controls["CurentFileL"].Text);
+        }
     }
 
     [Fact]
@@ -76,5 +97,16 @@ public class MyFormTests : TempDirs
             Assert.False(form.Controls["CancelBT"].Enabled);
             Assert.Equal("", form.Controls["CurentFileL"].Text);
         }
+    }
+
+    private static void WaitForStart(MyForm form)
+    {
+        DateTime deadline = DateTime.Now.AddSeconds(30);
+        while (!form.Controls["StartBT"].Enabled && DateTime.Now < deadline)
+        {
+            Application.DoEvents();
+            Thread.Sleep(10);
+        }
+        Assert.True(form.Controls["StartBT"].Enabled);
     }
 }
