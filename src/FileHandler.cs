@@ -43,7 +43,7 @@ class FileHandler
         /* Explores the Current directory on top of the directory stack */
 
 
-        string files = null;
+        string extension = null;
 
         System.Collections.Generic.IEnumerable<string> tempIEnu = System.IO.Directory.EnumerateFiles(Directory.Peek());
         string file = null;
@@ -54,9 +54,9 @@ class FileHandler
                 file = tempIEnurator.Current;
                 // Extension is the text after the last dot, matched case-sensitively, so "JPG" or
                 // "Mp4" files are not collected.
-                string[] fileExtension = file.Split(new char[] { '.' });
-                files = fileExtension[fileExtension.Length - 1];
-                if (files.Equals("jpg") || files.Equals("png") || files.Equals("mp4") || files.Equals("mov") || files.Equals("avi") || files.Equals("wmv"))
+                string[] nameParts = file.Split(new char[] { '.' });
+                extension = nameParts[nameParts.Length - 1];
+                if (extension.Equals("jpg") || extension.Equals("png") || extension.Equals("mp4") || extension.Equals("mov") || extension.Equals("avi") || extension.Equals("wmv"))
                 {
                     FileList.Add(file);
                 }
@@ -148,25 +148,25 @@ class FileHandler
 
     private string GetCorrectDir(string filedir)
     {
-        string[] fraf = null;
-        string temp;
-        string[] temp1 = null;
+        string[] frags = null;
+        string fileName;
+        string[] nameParts = null;
         string[] pathnames = null;
-        string temp2 = null;
-        string[] temp3 = null;
+        string extension = null;
+        string[] folders = null;
 
-        fraf = filedir.Split(Path.DirectorySeparatorChar);
-        temp = fraf[fraf.Length - 1];
+        frags = filedir.Split(Path.DirectorySeparatorChar);
+        fileName = frags[frags.Length - 1];
 
-        temp1 = temp.Split('.');
-        temp2 = temp1[temp1.Length - 1];
+        nameParts = fileName.Split('.');
+        extension = nameParts[nameParts.Length - 1];
 
         string outputpat = "";
-        if (temp2.Equals("jpg") || temp2.Equals("png"))
+        if (extension.Equals("jpg") || extension.Equals("png"))
         {
             outputpat += "Images\\";
         }
-        else if (temp2.Equals("mp4") || temp2.Equals("mov") || temp2.Equals("avi") || temp2.Equals("wmv"))
+        else if (extension.Equals("mp4") || extension.Equals("mov") || extension.Equals("avi") || extension.Equals("wmv"))
         {
             outputpat += "Video\\";
         }
@@ -174,14 +174,14 @@ class FileHandler
         {
             outputpat += "others\\";
         }
-        temp3 = filedir.Split(Path.DirectorySeparatorChar);
+        folders = filedir.Split(Path.DirectorySeparatorChar);
       
         // Only an exact "WhatsApp" path segment adds the subfolder.
-        if(Array.IndexOf(temp3,"WhatsApp") != -1 )
+        if(Array.IndexOf(folders,"WhatsApp") != -1 )
         {
             outputpat += "WhatsApp\\";
         }
-        pathnames = temp.Split('-');
+        pathnames = fileName.Split('-');
         // Expects names like "IMG-20230415-WA0001.jpg": the 8-character middle part gives year
         // "2023" and month "04"; any other shape goes to "others".
         if (pathnames.Length == 3 && pathnames[1].Length == 8)
