@@ -120,8 +120,7 @@ class FileHandler
                 outpath = @"Copy\";
                 outpath += GetCorrectDir(FileList[counter]);
                 CreateDirectory(outpaths + outpath);
-                int i = counter;
-                System.IO.File.Copy(FileList[counter], outpaths + outpath +"Copy"+i.ToString()+ aux, true);
+                System.IO.File.Copy(FileList[counter], outpaths + outpath +"Copy"+counter.ToString()+ aux, true);
             }
 
             // Deletion happens right after the copy succeeds; if Copy throws, this original is
@@ -134,7 +133,7 @@ class FileHandler
             called.Add(aux);
             // Percentage is based on files done so far; with 4 files the reports are 25, 50, 75,
             // 100.
-            bw.ReportProgress((int)(((((float)counter +1 )/(float)number_files)*100)), "coping '"+ FileList[counter] + "'");
+            bw.ReportProgress((int)((((float)counter +1 )/number_files)*100), "coping '"+ FileList[counter] + "'");
         }
     }
 

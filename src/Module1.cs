@@ -11,22 +11,22 @@ internal class Module1
 	internal static int Main(string[] args)
 	{
 		Application.EnableVisualStyles();
-		Application.SetCompatibleTextRenderingDefault(defaultValue: false);
+		Application.SetCompatibleTextRenderingDefault(false);
 		MyForm myForm = new MyForm();
 		bool flag = false;
 		try
 		{
-			Application.Run((Form)myForm);
+			Application.Run(myForm);
 			flag = true;
 		}
 		finally
 		{
 			if (!flag)
 			{
-				((IDisposable)myForm).Dispose();
+				myForm.Dispose();
 			}
 		}
-		((IDisposable)myForm).Dispose();
+		myForm.Dispose();
 		return 0;
 	}
 }
