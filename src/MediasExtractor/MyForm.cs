@@ -163,11 +163,9 @@ namespace MediasExtractor
 
         private void SetPath(TextBox SelTextBox)
         {
-            FolderBrowserDialog FolderBD = null;
-            FolderBD = new FolderBrowserDialog();
+            FolderBrowserDialog FolderBD = new FolderBrowserDialog();
             // If the dialog is cancelled, the text box keeps its previous path.
-            bool flag = FolderBD.ShowDialog() == DialogResult.OK;
-            if (flag)
+            if (FolderBD.ShowDialog() == DialogResult.OK)
                 SelTextBox.Text = FolderBD.SelectedPath;
         }
 
@@ -179,8 +177,7 @@ namespace MediasExtractor
         {
             // Both paths must be non-empty. The text boxes are disabled, so only the folder dialog
             // can fill them.
-            bool flag = this.InputB.Text != "" & this.outputB.Text != "";
-            if (flag)
+            if (this.InputB.Text != "" && this.outputB.Text != "")
             {
                 this.CancelBT.Enabled = true;
                 this.StartBT.Enabled = false;
@@ -199,8 +196,7 @@ namespace MediasExtractor
 
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            FileHandler fileHandler = null;
-            fileHandler = new FileHandler(this.InputB.Text, this.outputB.Text);
+            FileHandler fileHandler = new FileHandler(this.InputB.Text, this.outputB.Text);
             fileHandler.StartExplore();
             // The worker is passed in so the copy loop can report progress and see cancellation.
             fileHandler.CopyFiles(this.DeleteFileCB.Checked, this.backgroundWorker1);
@@ -208,8 +204,7 @@ namespace MediasExtractor
 
         private void BWChange(object sender, ProgressChangedEventArgs e)
         {
-            bool flag = this.progressBar1.Style == ProgressBarStyle.Marquee;
-            if (flag) 
+            if (this.progressBar1.Style == ProgressBarStyle.Marquee)
             {
                 this.progressBar1.Style = ProgressBarStyle.Blocks;
             }
